@@ -17,10 +17,11 @@ namespace WeiDian.common
         private static String dataBaseName = "";
         private static String dataName = "";
         /// <summary>
-        /// Static key applied by CUDData and QueryData through SetPassword before Open. The other
-        /// methods open without it, so the key must be the same across every call on a given file.
+        /// Key applied by CUDData and QueryData through SetPassword before Open. It is empty, which
+        /// System.Data.SQLite takes as no key, because the other methods open without one and
+        /// every method must open every file alike.
         /// </summary>
-        private static String key_mima = "YOUR_DATABASE_PASSWORD";
+        private static String key_mima = "";
          /// <summary>
         /// 创建数据库
         /// </summary>
