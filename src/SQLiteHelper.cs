@@ -726,11 +726,6 @@ namespace WeiDian.common
             {
                 tran.Rollback();
                 result = false;
-                // The finally block disposes these again. A second Close or Dispose on the same
-                // objects does nothing more.
-                cmd.Dispose();
-                conn.Close();
-                conn.Dispose();
             }
             finally
             {
@@ -830,9 +825,6 @@ namespace WeiDian.common
             {
                 tran.Rollback();
                 result = false;
-                cmd.Dispose();
-                conn.Close();
-                conn.Dispose();
             }
             finally
             {

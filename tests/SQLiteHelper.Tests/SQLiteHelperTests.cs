@@ -83,6 +83,17 @@ namespace WeiDian.common.Tests
         }
 
         [Fact]
+        public void QueryTranAndQueryTranNewKeepNoRowsWhenAStatementFails()
+        {
+            SQLiteHelper.CreateDpFenZu_Table(db);
+            Assert.False(SQLiteHelper.QueryTran(new List<string> { "insert into Dp_Group (FenZu_Name) values ('a')", "insert into Missing (a) values ('b')" }, db));
+            List<int> ids = new List<int>();
+            Assert.False(SQLiteHelper.QueryTran_new(new List<string> { "insert into Dp_Group (FenZu_Name) values ('c'); select last_insert_rowid()", "insert into Missing (a) values ('d')" }, db, ref ids));
+            Assert.Equal(0, SQLiteHelper.QueryData("select * from Dp_Group", db).Rows.Count);
+            Assert.True(SQLiteHelper.QueryTran(new List<string>(), db));
+        }
+
+        [Fact]
         public void ColumnTopUpsAddMissingColumnsAndKeepRows()
         {
             SQLiteHelper.CUDData("create table Dp_Info (id INTEGER PRIMARY KEY AUTOINCREMENT, Dp_id NVARCHAR(500), NewToken NVARCHAR(500))", db);
