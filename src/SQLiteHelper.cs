@@ -30,6 +30,11 @@ namespace WeiDian.common
           
             try
             {
+                if (!File.Exists(dataBaseName))
+                {
+                    SQLiteConnection.CreateFile(dataBaseName);
+                    CreateTable();
+                }
             }
             catch (Exception ex)
             {
@@ -89,6 +94,9 @@ namespace WeiDian.common
             string path = System.IO.Directory.GetCurrentDirectory() + "\\goods\\" ;
             try
             {
+                Directory.CreateDirectory(path);
+                dataBaseName = path + dataName + ".db";
+                CreateDataBase();
             }
             catch (Exception ex)
             {

@@ -47,6 +47,30 @@ namespace WeiDian.common.Tests
         }
 
         [Fact]
+        public void CreatGoodDbMakesTheDaysGoodsFileOnceAndKeepsItsRows()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            string before = Directory.GetCurrentDirectory();
+            try
+            {
+                Directory.SetCurrentDirectory(dir);
+                SQLiteHelper.CreatGoodDb();
+                string goods = Path.Combine(dir, "goods", DateTime.Now.ToString("yyyy-MM-dd") + "_商品数据.db");
+                Assert.True(File.Exists(goods));
+                Assert.Contains("old_goods_id", Column(SQLiteHelper.QueryData("PRAGMA table_info(goods)", goods), "name"));
+                Assert.True(SQLiteHelper.CUDData("insert into goods (goods_id) values ('g1')", goods));
+                SQLiteHelper.CreatGoodDb();
+                Assert.Equal(new[] { "g1" }, Column(SQLiteHelper.QueryData("select goods_id from goods", goods), "goods_id"));
+            }
+            finally
+            {
+                Directory.SetCurrentDirectory(before);
+                Directory.Delete(dir, true);
+            }
+        }
+
+        [Fact]
         public void CUDDataWritesAndQueryDataReads()
         {
             SQLiteHelper.CreateToken_Table(db);
