@@ -78,10 +78,10 @@ namespace WeiDian.common.Tests
             Assert.True(SQLiteHelper.CUDData("update Tokens set state = 'used' where phone = '1'", db));
             Assert.Equal(new[] { "used" }, Column(SQLiteHelper.QueryData("select state from Tokens", db), "state"));
             Assert.True(SQLiteHelper.CUDData("delete from Tokens where phone = '1'", db));
-            Assert.Equal(0, SQLiteHelper.QueryData("select * from Tokens", db).Rows.Count);
+            Assert.Empty(SQLiteHelper.QueryData("select * from Tokens", db).Rows);
 
             Assert.False(SQLiteHelper.CUDData("insert into Missing (a) values ('1')", db));
-            Assert.Equal(0, SQLiteHelper.QueryData("select missing_column from Tokens", db).Columns.Count);
+            Assert.Empty(SQLiteHelper.QueryData("select missing_column from Tokens", db).Columns);
         }
 
         [Fact]
@@ -113,7 +113,7 @@ namespace WeiDian.common.Tests
             Assert.False(SQLiteHelper.QueryTran(new List<string> { "insert into Dp_Group (FenZu_Name) values ('a')", "insert into Missing (a) values ('b')" }, db));
             List<int> ids = new List<int>();
             Assert.False(SQLiteHelper.QueryTran_new(new List<string> { "insert into Dp_Group (FenZu_Name) values ('c'); select last_insert_rowid()", "insert into Missing (a) values ('d')" }, db, ref ids));
-            Assert.Equal(0, SQLiteHelper.QueryData("select * from Dp_Group", db).Rows.Count);
+            Assert.Empty(SQLiteHelper.QueryData("select * from Dp_Group", db).Rows);
             Assert.True(SQLiteHelper.QueryTran(new List<string>(), db));
         }
 
