@@ -767,10 +767,10 @@ namespace WeiDian.common
                         {
                             command.Parameters.Add(Parameter);
                         }
-                        // The match is case-sensitive, so a statement written as INSERT takes the
-                        // ExecuteNonQuery branch. Any statement containing the text insert
-                        // anywhere, even inside a value, takes the ExecuteScalar branch.
-                        if (SQLString.IndexOf("insert") != -1)
+                        // The match ignores case, so INSERT and insert alike return the new id.
+                        // Any statement containing the text insert anywhere, even inside a value,
+                        // takes the ExecuteScalar branch.
+                        if (SQLString.IndexOf("insert", StringComparison.OrdinalIgnoreCase) != -1)
                             cmd = Convert.ToInt32(command.ExecuteScalar());//返回添加记录ID
                         else
                             cmd = command.ExecuteNonQuery();//返回影响行数
@@ -810,9 +810,9 @@ namespace WeiDian.common
                     cmd.CommandText = item;
 
 
-                    // The same case-sensitive substring rule as ExecuteSql applies. Each matching
+                    // The same case-insensitive substring rule as ExecuteSql applies. Each matching
                     // statement must yield the new id as its first scalar.
-                    if (item.IndexOf("insert") != -1)
+                    if (item.IndexOf("insert", StringComparison.OrdinalIgnoreCase) != -1)
                     {
 
                         // Ids are appended to whatever listid already holds. On rollback the ids
