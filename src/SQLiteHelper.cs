@@ -1,8 +1,5 @@
 using System;
-using WeiDian.common;
-using System.Security.Cryptography;
 using System.Text;
-using System.Windows.Forms;
 using System.Data;
 using System.Data.SQLite;
 using System.IO;
