@@ -65,10 +65,9 @@ namespace WeiDian.common
 
                 sb.Append(")");
 
-                string querysql = sb.ToString();
                 SQLiteCommand cmd = new SQLiteCommand(sb.ToString(), conn);
 
-                int a = cmd.ExecuteNonQuery();
+                cmd.ExecuteNonQuery();
 
                 conn.Close();
                 conn.Dispose();
@@ -206,10 +205,9 @@ namespace WeiDian.common
 
                 sb.Append(")");
 
-                string querysql = sb.ToString();
                 SQLiteCommand cmd = new SQLiteCommand(sb.ToString(), conn);
 
-                int a = cmd.ExecuteNonQuery();
+                cmd.ExecuteNonQuery();
                 cmd.Dispose();
 
                 conn.Close();
@@ -379,10 +377,9 @@ namespace WeiDian.common
 
                 sb.Append(")");
 
-                string querysql = sb.ToString();
                 SQLiteCommand cmd = new SQLiteCommand(sb.ToString(), conn);
 
-                int a = cmd.ExecuteNonQuery();
+                cmd.ExecuteNonQuery();
                 cmd.Dispose();
 
                 conn.Close();
@@ -423,10 +420,9 @@ namespace WeiDian.common
 
                 sb.Append(")");
 
-                string querysql = sb.ToString();
                 SQLiteCommand cmd = new SQLiteCommand(sb.ToString(), conn);
 
-                int a = cmd.ExecuteNonQuery();
+                cmd.ExecuteNonQuery();
 
                 conn.Close();
                 conn.Dispose();
@@ -592,10 +588,9 @@ namespace WeiDian.common
 
                 sb.Append(")");
 
-                string querysql = sb.ToString();
                 SQLiteCommand cmd = new SQLiteCommand(sb.ToString(), conn);
 
-                int a = cmd.ExecuteNonQuery();
+                cmd.ExecuteNonQuery();
                 cmd.Dispose();
 
                 conn.Close();
@@ -637,10 +632,9 @@ namespace WeiDian.common
 
                 sb.Append(")");
 
-                string querysql = sb.ToString();
                 SQLiteCommand cmd = new SQLiteCommand(sb.ToString(), conn);
 
-                int a = cmd.ExecuteNonQuery();
+                cmd.ExecuteNonQuery();
 
                 cmd.Dispose();
                 conn.Close();
