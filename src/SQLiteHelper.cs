@@ -33,7 +33,7 @@ namespace WeiDian.common
                     CreateTable();
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
             }
         }
@@ -73,7 +73,7 @@ namespace WeiDian.common
                 conn.Dispose();
                 cmd.Dispose();
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 conn.Close();
                 conn.Dispose();
@@ -94,7 +94,7 @@ namespace WeiDian.common
                 dataBaseName = path + dataName + ".db";
                 CreateDataBase();
             }
-            catch (Exception ex)
+            catch (Exception)
             {
             }
         }
@@ -213,7 +213,7 @@ namespace WeiDian.common
                 conn.Close();
                 conn.Dispose();
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 conn.Close();
                 conn.Dispose();
@@ -385,7 +385,7 @@ namespace WeiDian.common
                 conn.Close();
                 conn.Dispose();
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 conn.Close();
                 conn.Dispose();
@@ -428,7 +428,7 @@ namespace WeiDian.common
                 conn.Dispose();
                 cmd.Dispose();
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 conn.Close();
                 conn.Dispose();
@@ -596,7 +596,7 @@ namespace WeiDian.common
                 conn.Close();
                 conn.Dispose();
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 conn.Close();
                 conn.Dispose();
@@ -640,7 +640,7 @@ namespace WeiDian.common
                 conn.Close();
                 conn.Dispose();
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 conn.Close();
                 conn.Dispose();
@@ -685,7 +685,7 @@ namespace WeiDian.common
                 con.Dispose();
                 cmd.Dispose();
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 con.Close();
                 con.Dispose();
@@ -768,7 +768,7 @@ namespace WeiDian.common
                         connection.Close();
                         connection.Dispose();
                     }
-                    catch (System.Data.SQLite.SQLiteException E)
+                    catch (System.Data.SQLite.SQLiteException)
                     {
                         connection.Close();
                         connection.Dispose();
@@ -856,7 +856,7 @@ namespace WeiDian.common
                 conn.Close();
                 conn.Dispose();
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 conn.Close();
                 conn.Dispose();
@@ -922,7 +922,7 @@ namespace WeiDian.common
                     }
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
             }
         }
@@ -1006,7 +1006,7 @@ namespace WeiDian.common
 
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
             }
         }
@@ -1041,7 +1041,7 @@ namespace WeiDian.common
                     }
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
             }
 
