@@ -745,7 +745,7 @@ namespace WeiDian.common
         public static int ExecuteSql(string SQLString, List<SQLiteParameter> para, string database_name)
         {
             string connectionString = "Data Source=" + database_name;
-            int cmd = 0;
+            int result = 0;
             using (SQLiteConnection connection = new SQLiteConnection(connectionString))
             {
                 using (SQLiteCommand command = new SQLiteCommand(SQLString, connection))
@@ -762,9 +762,9 @@ namespace WeiDian.common
                         // Any statement containing the text insert anywhere, even inside a value,
                         // takes the ExecuteScalar branch.
                         if (SQLString.IndexOf("insert", StringComparison.OrdinalIgnoreCase) != -1)
-                            cmd = Convert.ToInt32(command.ExecuteScalar());//返回添加记录ID
+                            result = Convert.ToInt32(command.ExecuteScalar());//返回添加记录ID
                         else
-                            cmd = command.ExecuteNonQuery();//返回影响行数
+                            result = command.ExecuteNonQuery();//返回影响行数
                         connection.Close();
                         connection.Dispose();
                     }
@@ -775,7 +775,7 @@ namespace WeiDian.common
                     }
                 }
             }
-            return cmd;
+            return result;
         }
 
         /// <summary>
@@ -953,7 +953,7 @@ namespace WeiDian.common
             // Column names from the file are compared case-sensitively by List.Contains. SQLite
             // itself treats column names case-insensitively, so a name that differs only in case
             // still reaches ALTER, which fails quietly.
-            List<string> list_id = new List<string>();
+            List<string> list_name = new List<string>();
             //获取列名
             string sql = "";
 
@@ -966,12 +966,12 @@ namespace WeiDian.common
                 {
                     for (int i = 0; i < dt.Rows.Count; i++)
                     {
-                        list_id.Add(dt.Rows[i]["name"].ToString());
+                        list_name.Add(dt.Rows[i]["name"].ToString());
                         
                     }
 
                     //字段处理
-                    if (!string.IsNullOrEmpty(add_ziduan) && list_id.Count>0)
+                    if (!string.IsNullOrEmpty(add_ziduan) && list_name.Count>0)
                     {
                         //判断是否有多个字段要补充
                         if (add_ziduan.Contains("|"))
@@ -984,7 +984,7 @@ namespace WeiDian.common
 
                             for (int i = 0; i < list_ziduan.Count; i++)
                             {
-                                if (!list_id.Contains(list_ziduan[i]))
+                                if (!list_name.Contains(list_ziduan[i]))
                                 {
                                     //补充字段 
                                     Add_ziduan(table_name, list_ziduan[i], database_Name);
@@ -996,7 +996,7 @@ namespace WeiDian.common
                         {
 
                             // Without |, the whole string is treated as one column name.
-                            if (!list_id.Contains(add_ziduan))
+                            if (!list_name.Contains(add_ziduan))
                             {
                                 //补充字段 
                                 Add_ziduan(table_name, add_ziduan, database_Name);
